@@ -1,0 +1,22 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Forwards new GUI matrices to sibling components that handle ChangeGuiMatrix; none is required.
+/// </summary>
+[Serializable]
+public class ScreenManagerGui : MonoBehaviour
+{
+    public ScreenManagerGui()
+	{
+    }
+	
+	public virtual void ChangeMatrix(Matrix4x4 theGuiMatrix)
+	{
+        ((Component)this).SendMessage("ChangeGuiMatrix", theGuiMatrix, SendMessageOptions.DontRequireReceiver);
+    }
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,78 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// One up or down button of the volume knob, with a hover guide picture.
+/// </summary>
+[Serializable]
+public class VolumeKnobAction : MonoBehaviour
+{
+	public VolumeController itsVolumeController;
+	public bool isUpButton;
+	public Texture2D itsGuidePicture;
+	private float itsAudioVolume;
+	private float itsGuideTime;
+	private Rect itsGuiRect;
+	private Matrix4x4 itsGuiMatrix;
+	
+	public VolumeKnobAction()
+	{
+	}
+	
+	public virtual void Awake()
+	{
+		itsGuideTime = 0;
+		if (isUpButton)
+		{
+			// Up and down guides sit side by side in design pixels.
+			itsGuiRect = new Rect((float)50, (float)700, (float)50, (float)100);
+		}
+		else
+		{
+			itsGuiRect = new Rect((float)0, (float)700, (float)50, (float)100);
+		}
+	}
+	
+	public virtual void Start()
+	{
+		itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
+	}
+	
+	public virtual void OnMouseOver()
+	{
+		// The guide only shows while turning in that direction is still possible.
+		if (itsVolumeController.ButtonOver(isUpButton))
+		{
+			itsGuideTime = Time.time + 0.1f;
+		}
+	}
+	
+	public virtual void OnMouseDrag()
+	{
+		// Dragging only turns the knob while the guide is showing, so dragging off the button
+		// stops it.
+		if (!(Time.time >= itsGuideTime))
+		{
+			itsVolumeController.ButtonDown(isUpButton);
+		}
+	}
+	
+	public virtual void OnGUI()
+	{
+		GUI.matrix = itsGuiMatrix;
+		if (!(Time.time >= itsGuideTime))
+		{
+			// GUI.matrix is set before this so the rect scales with the screen.
+			GUI.DrawTexture(itsGuiRect, (Texture) itsGuidePicture);
+		}
+	}
+	
+	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix)
+	{
+		itsGuiMatrix = theGuiMatrix;
+	}
+
+	public virtual void Main()
+	{
+	}
+}
