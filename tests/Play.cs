@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// What the tests share: the scene of example/Scene.cs, run as the example runs it.
+/// </summary>
+public static class Play
+{
+	/// A fresh scene, filled and waiting (job 1).
+	public static void Start()
+	{
+		Scene.Build();
+		Engine.Step(30);
+	}
+
+	public static T Get<T>(string theName) where T : Component
+	{	return GameObject.Find(theName).GetComponent<T>();	}
+
+	/// The text or picture name of every element drawn in the last frame.
+	public static string[] Drawn()
+	{	return Engine.drawn.Select(theDrawing => theDrawing.text).ToArray();	}
+
+	/// One frame with the named input buttons pressed.
+	public static void Press(params string[] theNames)
+	{
+		Engine.Press(theNames);
+		Engine.Step(Engine.FrameTime);
+	}
+
+	/// The example's "click": pointer on the object, pressed for a frame, released.
+	public static void Click(string theName)
+	{
+		Engine.pointer = GameObject.Find(theName);
+		Engine.MouseDown();
+		Engine.Step(Engine.FrameTime);
+		Engine.MouseUp();
+		Engine.Step(Engine.FrameTime);
+	}
+
+	/// The example's "roll": the ball comes out of the drum into the catch slot.
+	public static void Roll(int theNumber)
+	{
+		Get<Rigidbody>("Ball" + theNumber).position = new Vector3(0.39f, GameObject.Find("Capture").transform.position.y, 0);
+		Engine.Step(Engine.FrameTime);
+	}
+}
