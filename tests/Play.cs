@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -30,14 +31,33 @@ public static class Play
 		Engine.Step(Engine.FrameTime);
 	}
 
-	/// The example's "click": pointer on the object, pressed for a frame, released.
-	public static void Click(string theName)
+	/// The example's "point NAME" and "down": the mouse button pressed on the object for a frame.
+	public static void Down(string theName)
 	{
 		Engine.pointer = GameObject.Find(theName);
 		Engine.MouseDown();
 		Engine.Step(Engine.FrameTime);
+	}
+
+	/// The example's "up": released, for a frame.
+	public static void Up()
+	{
 		Engine.MouseUp();
 		Engine.Step(Engine.FrameTime);
+	}
+
+	/// The example's "click".
+	public static void Click(string theName)
+	{
+		Down(theName);
+		Up();
+	}
+
+	/// Runs frames until the condition holds, for at most that many seconds; false if it never did.
+	public static bool Until(Func<bool> theCondition, float theSeconds)
+	{
+		for (float theTime = 0; theTime < theSeconds && !theCondition(); theTime += Engine.FrameTime)	Engine.Step(Engine.FrameTime);
+		return theCondition();
 	}
 
 	/// The example's "roll": the ball comes out of the drum into the catch slot.
