@@ -53,6 +53,24 @@ public static class Play
 		Up();
 	}
 
+	/// The example's "point TEXT": the pointer on the GUI button drawn with that text, for a frame.
+	public static void Point(string theText)
+	{
+		Rect theRect = Engine.drawn.Last(theDrawing => theDrawing.kind == "Button" && theDrawing.text == theText).rect;
+		Engine.pointer = null;
+		Engine.pointerPosition = new Vector2(theRect.x + theRect.width / 2, theRect.y + theRect.height / 2);
+		Engine.Step(Engine.FrameTime);
+	}
+
+	/// The example's "click TEXT" on a GUI button, and a frame to draw what it opened.
+	public static void ClickButton(string theText)
+	{
+		Point(theText);
+		Engine.MouseDown();
+		Up();
+		Engine.Step(Engine.FrameTime);
+	}
+
 	/// Runs frames until the condition holds, for at most that many seconds; false if it never did.
 	public static bool Until(Func<bool> theCondition, float theSeconds)
 	{
