@@ -70,7 +70,7 @@ public class LoopAudio : MonoBehaviour
 		if (phase == 2 || phase == 1)
 		{
 			itsPhase = 3;
-			// A zero delay with speed 1 still fades over one second rather than cutting off.
+			// A zero delay drops the rate to 0, so the loop stops at the next frame.
 			if (0 >= theDelay)
 			{
 				itsVolumeRate = 0;
