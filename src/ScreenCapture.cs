@@ -23,7 +23,7 @@ public class ScreenCapture : MonoBehaviour
 		if (itsCapturePath == string.Empty)
 		{
 			// File names append the frame count, e.g. ScreenShot1234.png.
-			itsCapturePath = (Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/ScreenShot");
+			itsCapturePath = (Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.Create) + "/ScreenShot");
 		}
 		
 		itsInstance = this;
