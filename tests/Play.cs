@@ -62,13 +62,12 @@ public static class Play
 		Engine.Step(Engine.FrameTime);
 	}
 
-	/// The example's "click TEXT" on a GUI button, and a frame to draw what it opened.
+	/// The example's "click TEXT" on a GUI button.
 	public static void ClickButton(string theText)
 	{
 		Point(theText);
 		Engine.MouseDown();
 		Up();
-		Engine.Step(Engine.FrameTime);
 	}
 
 	/// Runs frames until the condition holds, for at most that many seconds; false if it never did.

@@ -115,16 +115,24 @@ namespace UnityEngine
 			RunCoroutines(false);
 
 			Broadcast("LateUpdate");
+			// A release gets a GUI pass of its own, as the engine's mouse-up event, before the repaint.
+			if (isReleased)	DrawGui();
+			isReleased = false;
+			DrawGui();
+			RunCoroutines(true);
+
+			itsButtons.Clear();
+			isPressed = false;
+		}
+
+		private static void DrawGui()
+		{
 			drawn.Clear();
 			foreach (MonoBehaviour theScript in Live())
 			{
 				GUI.Reset();
 				Call(theScript, "OnGUI", null);
 			}
-			RunCoroutines(true);
-
-			itsButtons.Clear();
-			isPressed = isReleased = false;
 		}
 
 		internal static IEnumerable<Component> Components()
