@@ -146,13 +146,10 @@ namespace UnityEngine
 			foreach (MonoBehaviour theScript in Live())	Call(theScript, theMethodName, null);
 		}
 
-		/// Calls the method on every script of the object; false when none has it.
-		internal static bool Send(GameObject theObject, string theMethodName, object theValue)
+		/// Calls the method on every script of the object that has it.
+		internal static void Send(GameObject theObject, string theMethodName, object theValue)
 		{
-			bool isReceived = false;
-			foreach (MonoBehaviour theScript in theObject.itsComponents.OfType<MonoBehaviour>().ToList())
-			{	isReceived |= Call(theScript, theMethodName, theValue) != Missing.Value;	}
-			return isReceived;
+			foreach (MonoBehaviour theScript in theObject.itsComponents.OfType<MonoBehaviour>().ToList())	Call(theScript, theMethodName, theValue);
 		}
 
 		/// Messages are found by name, public or not; the value is passed when the method takes one.
@@ -165,7 +162,7 @@ namespace UnityEngine
 				                        .FirstOrDefault(theCandidate => theCandidate.Name == theMethodName);
 				itsMethods[theKey] = theMethod;
 			}
-			if (theMethod == null)	return Missing.Value;
+			if (theMethod == null)	return null;
 			object[] theArguments = theMethod.GetParameters().Length == 1 ? new[] { theValue } : null;
 			return theMethod.Invoke(theScript, BindingFlags.DoNotWrapExceptions, null, theArguments, null);
 		}

@@ -174,6 +174,7 @@ namespace UnityEngine
 			// either is a trigger, else a collision message when one of the bodies moves freely.
 			List<Collider> theColliders = Live();
 			Vector3[] theCenters = theColliders.Select(theCollider => theCollider.transform.position).ToArray();
+			float[] theReaches = theColliders.Select(theCollider => theCollider.Reach()).ToArray();
 			HashSet<(Collider, Collider)> theTouching = new HashSet<(Collider, Collider)>();
 			for (int theIndex = 0; theIndex < theColliders.Count; theIndex++)
 			{
@@ -183,7 +184,7 @@ namespace UnityEngine
 				for (int theOtherIndex = 0; theOtherIndex < theColliders.Count; theOtherIndex++)
 				{
 					Collider theOther = theColliders[theOtherIndex];
-					if (theOther == theCollider || theCollider.Reach() + theOther.Reach() <= (theCenters[theIndex] - theCenters[theOtherIndex]).magnitude
+					if (theOther == theCollider || theReaches[theIndex] + theReaches[theOtherIndex] <= (theCenters[theIndex] - theCenters[theOtherIndex]).magnitude
 					||	!theCollider.Touches(theOther) || !theTouching.Add((theCollider, theOther)) || itsTouching.Contains((theCollider, theOther)))	continue;
 					Rigidbody theOtherBody = theOther.GetComponent<Rigidbody>();
 					if (theCollider.isTrigger || theOther.isTrigger)
