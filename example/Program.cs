@@ -23,12 +23,7 @@ while (!Engine.isQuitting && (theLine = Console.ReadLine()) != null)
 		Point(theName);	Engine.MouseDown();	Engine.Step(Engine.FrameTime);
 		Engine.MouseUp();	Engine.Step(Engine.FrameTime);
 		break;
-	case "roll":
-		// ドラムの物理の代わり：球が受け口へ転がり出る
-		Transform theCapture = GameObject.Find("Capture").transform;
-		GameObject.Find("Ball" + theName).GetComponent<Rigidbody>().position = new Vector3(0.39f, theCapture.position.y, 0);
-		Engine.Step(Engine.FrameTime);
-		break;
+	case "roll":	Scene.Roll(int.Parse(theName));	Engine.Step(Engine.FrameTime);	break;
 	case "screen":	Engine.Resize(int.Parse(theName), int.Parse(theWords[2]));	Engine.Step(Engine.FrameTime);	break;
 	case "capture":	ScreenCapture.Capture(int.Parse(theName));	Engine.Step(Engine.FrameTime);	break;
 	default:		Console.WriteLine("unknown command: " + theWords[0]);	continue;
@@ -40,10 +35,8 @@ while (!Engine.isQuitting && (theLine = Console.ReadLine()) != null)
 static void Point(string theName)
 {
 	Engine.pointer = theName == null ? null : GameObject.Find(theName);
-	Engine.Drawing theButton = Engine.drawn.LastOrDefault(theDrawing => theDrawing.kind == "Button" && theDrawing.text == theName);
-	Engine.pointerPosition = Engine.pointer || theButton == null ? null
-	                       : new Vector2(theButton.rect.x + theButton.rect.width / 2, theButton.rect.y + theButton.rect.height / 2);
-	if (theName != null && !Engine.pointer && theButton == null)	Console.WriteLine("nothing named " + theName);
+	Engine.pointerPosition = Engine.pointer ? null : Scene.ButtonCentre(theName);
+	if (theName != null && !Engine.pointer && Engine.pointerPosition == null)	Console.WriteLine("nothing named " + theName);
 }
 
 /// The screen of the last frame and the sounds started since the last print.

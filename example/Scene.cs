@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -104,6 +105,21 @@ public static class Scene
 		theVolumeKnob.AddComponent<ScreenManagerGui>();
 		KnobButton("VolumeUp", theVolumeController, true);
 		KnobButton("VolumeDown", theVolumeController, false);
+	}
+
+	/// ドラムの物理の代わり：球が受け口（x 0.39、取得領域の高さ）へ転がり出る
+	public static void Roll(int theNumber)
+	{
+		Transform theCapture = GameObject.Find("Capture").transform;
+		GameObject.Find("Ball" + theNumber).GetComponent<Rigidbody>().position = new Vector3(0.39f, theCapture.position.y, 0);
+	}
+
+	/// The centre, in screen pixels, of the GUI button last drawn with that text; null when none was.
+	public static Vector2? ButtonCentre(string theText)
+	{
+		Engine.Drawing theButton = Engine.drawn.LastOrDefault(theDrawing => theDrawing.kind == "Button" && theDrawing.text == theText);
+		if (theButton == null)	return null;
+		return new Vector2(theButton.rect.x + theButton.rect.width / 2, theButton.rect.y + theButton.rect.height / 2);
 	}
 
 	private static GameObject Child(string theName, GameObject theParent, Vector3 theLocalPosition)

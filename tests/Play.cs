@@ -56,9 +56,8 @@ public static class Play
 	/// The example's "point TEXT": the pointer on the GUI button drawn with that text, for a frame.
 	public static void Point(string theText)
 	{
-		Rect theRect = Engine.drawn.Last(theDrawing => theDrawing.kind == "Button" && theDrawing.text == theText).rect;
 		Engine.pointer = null;
-		Engine.pointerPosition = new Vector2(theRect.x + theRect.width / 2, theRect.y + theRect.height / 2);
+		Engine.pointerPosition = Scene.ButtonCentre(theText) ?? throw new InvalidOperationException("no button " + theText);
 		Engine.Step(Engine.FrameTime);
 	}
 
@@ -80,7 +79,7 @@ public static class Play
 	/// The example's "roll": the ball comes out of the drum into the catch slot.
 	public static void Roll(int theNumber)
 	{
-		Get<Rigidbody>("Ball" + theNumber).position = new Vector3(0.39f, GameObject.Find("Capture").transform.position.y, 0);
+		Scene.Roll(theNumber);
 		Engine.Step(Engine.FrameTime);
 	}
 }
