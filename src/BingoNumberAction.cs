@@ -208,6 +208,10 @@ public class BingoNumberAction : MonoBehaviour
         // Resets any non-home ball to its original spot and freezes it.
         if (0 != itsPhase)
         {
+            // A held ball first gets normal drag back, as in GoStandby, so it leaves home with
+            // phase-1 damping.
+            GoFree();
+
             itsPhase = 0;
 
             itsRigidbody.velocity = Vector3.zero;
