@@ -50,9 +50,7 @@ public class ScreenManager : MonoBehaviour
 	public virtual IEnumerator Start()
 	{
         ScreenManagerCamera[] theScreenManagerCameras = null;
-        ScreenManagerCamera theScreenManagerCamera = null;
         ScreenManagerGui[] theScreenManagerGuis = null;
-        ScreenManagerGui theScreenManagerGuia = null;
         while (true)
 		{
             // Screen size is polled every 0.1 s; on a change all cameras and GUIs are pushed new
@@ -65,23 +63,17 @@ public class ScreenManager : MonoBehaviour
                 theScreenManagerCameras = ((ScreenManagerCamera[])UnityEngine.Object.FindObjectsOfType(typeof(ScreenManagerCamera)));
                 if (theScreenManagerCameras != null)
 				{
-                    IEnumerator cameraEnumerator = theScreenManagerCameras.GetEnumerator();
-                    while (cameraEnumerator.MoveNext()) {
-                        object current = cameraEnumerator.Current;
-                        // Each element is coerced to ScreenManagerCamera before use.
-                        if (!(current is ScreenManagerCamera)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(ScreenManagerCamera));
-                        theScreenManagerCamera = (ScreenManagerCamera)current;
+                    foreach (ScreenManagerCamera theScreenManagerCamera in theScreenManagerCameras)
+                    {
                         theScreenManagerCamera.ChangeAspect(itsAspectScale);
                     }
 				}
                 theScreenManagerGuis = ((ScreenManagerGui[])UnityEngine.Object.FindObjectsOfType(typeof(ScreenManagerGui)));
                 if (theScreenManagerGuis != null)
 				{
-                    ScreenManagerGui[] guis = theScreenManagerGuis;
-                    int theScreenManagerGuisInt = 0;
-                    for (int guiCount = guis.Length; theScreenManagerGuisInt < guiCount; theScreenManagerGuisInt++)
+                    foreach (ScreenManagerGui theScreenManagerGui in theScreenManagerGuis)
 					{
-                        guis[theScreenManagerGuisInt].ChangeMatrix(ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0));
+                        theScreenManagerGui.ChangeMatrix(ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0));
                     }
                 }
             }
