@@ -38,7 +38,7 @@ public class ScreenManager : MonoBehaviour
 	public virtual void Awake()
 	{
         itsCamera = GetComponent<Camera>();
-        itsStandardSize = new Vector2((float)itsStandardWidth, (float)itsStandardHeight);
+        itsStandardSize = new Vector2(itsStandardWidth, itsStandardHeight);
         // The 90 factor cancels in the ratio; e.g. 1024x768 gives 120.
         itsStandardAspect = 90f * itsStandardWidth / itsStandardHeight;
         itsCurrentWidth = itsStandardWidth;
@@ -87,33 +87,33 @@ public class ScreenManager : MonoBehaviour
         itsCurrentAspect = 90f * itsCurrentWidth / itsCurrentHeight;
         // Above 1 the screen is wider than the design, below 1 taller.
         itsAspectScale = itsCurrentAspect / itsStandardAspect;
-        itsCurrentSize = new Vector2((float)itsCurrentWidth, (float)itsCurrentHeight);
+        itsCurrentSize = new Vector2(itsCurrentWidth, itsCurrentHeight);
         if (itsAspectScale == 1)
 		{
             // This camera is only enabled when bars are needed, presumably to paint them.
-            if (itsCamera) ((Behaviour)itsCamera).enabled = false;
+            if (itsCamera) itsCamera.enabled = false;
             itsGuiScale = 1f * itsCurrentWidth / itsStandardWidth;
             itsGuiOffset = Vector2.zero;
             itsGuiView = Vector2.one;
         }
         else
 		{
-            if (itsCamera) ((Behaviour)itsCamera).enabled = true;
+            if (itsCamera) itsCamera.enabled = true;
             // Wider screen: height fits, width is centred. E.g. design 1024x768 on 1920x1080 gives
             // scale 1.40625, viewSize 0.7585, offset 0.1207.
             if (1 < itsAspectScale)
 			{
                 itsGuiScale = 1f * itsCurrentHeight / itsStandardHeight;
                 viewSize = itsStandardWidth * itsGuiScale / itsCurrentWidth;
-                itsGuiOffset = new Vector2((1 - viewSize) / 2, (float)0);
-                itsGuiView = new Vector2(viewSize, (float)1);
+                itsGuiOffset = new Vector2((1 - viewSize) / 2, 0);
+                itsGuiView = new Vector2(viewSize, 1);
             }
             else
 			{
                 itsGuiScale = 1f * itsCurrentWidth / itsStandardWidth;
                 viewSize = itsStandardHeight * itsGuiScale / itsCurrentHeight;
-                itsGuiOffset = new Vector2((float)0, (1 - viewSize) / 2);
-                itsGuiView = new Vector2((float)1, viewSize);
+                itsGuiOffset = new Vector2(0, (1 - viewSize) / 2);
+                itsGuiView = new Vector2(1, viewSize);
             }
         }
     }
@@ -132,16 +132,16 @@ public class ScreenManager : MonoBehaviour
         if (0 >= itsGuiScale)
 		{
             position = Vector3.zero;
-            rotation = Quaternion.Euler((float)0, (float)0, theAngle);
-            scale = new Vector3(1f * Screen.width / itsStandardSize.x, 1f * Screen.height / itsStandardSize.y, (float)1) * theSize;
+            rotation = Quaternion.Euler(0, 0, theAngle);
+            scale = new Vector3(1f * Screen.width / itsStandardSize.x, 1f * Screen.height / itsStandardSize.y, 1) * theSize;
         }
         else
 		{
             // thePosition is a fraction of the design view, mapped into the centred viewport in
             // screen pixels.
-            position = Vector3.Scale(itsCurrentSize, (Vector3)(itsGuiOffset + Vector2.Scale(thePosition, itsGuiView)));
-            rotation = Quaternion.Euler((float)0, (float)0, theAngle);
-            scale = new Vector3(itsGuiScale, itsGuiScale, (float)1) * theSize;
+            position = Vector3.Scale(itsCurrentSize, itsGuiOffset + Vector2.Scale(thePosition, itsGuiView));
+            rotation = Quaternion.Euler(0, 0, theAngle);
+            scale = new Vector3(itsGuiScale, itsGuiScale, 1) * theSize;
         }
         return Matrix4x4.TRS(position, rotation, scale);
     }

@@ -47,22 +47,22 @@ public class ScreenManagerCamera : MonoBehaviour
 		{
             if (1 < itsAspectScale)
 			{
-                itsCameraRect.y = (float)0;
-                itsCameraRect.height = (float)1;
+                itsCameraRect.y = 0;
+                itsCameraRect.height = 1;
                 // Scale 1.5 gives width 0.667 centred at x 0.167.
                 itsCameraRect.width = 1 / itsAspectScale;
                 itsCameraRect.x = (1 - itsCameraRect.width) / 2;
             }
             else
 			{
-                itsCameraRect.x = (float)0;
-                itsCameraRect.width = (float)1;
+                itsCameraRect.x = 0;
+                itsCameraRect.width = 1;
                 itsCameraRect.height = itsAspectScale;
                 itsCameraRect.y = (1 - itsCameraRect.height) / 2;
             }
             // A non-full base rect is placed inside the letterbox area, e.g. a left half keeps
             // half of its width.
-            if (itsBaseRect != new Rect((float)0, (float)0, (float)1, (float)1))
+            if (itsBaseRect != new Rect(0, 0, 1, 1))
 			{
                 itsCameraRect.x = itsCameraRect.x + itsBaseRect.x * itsCameraRect.width;
                 itsCameraRect.y = itsCameraRect.y + itsBaseRect.y * itsCameraRect.height;

@@ -19,7 +19,7 @@ public class UvShifter : MonoBehaviour
 		int uvCount = default(int);
 		int index = default(int);
 		// Accessing mesh makes a per-object copy, so shared meshes elsewhere are unchanged.
-		mesh = ((Component)this).GetComponent<MeshFilter>().mesh;
+		mesh = GetComponent<MeshFilter>().mesh;
 		baseUv = mesh.uv;
 		uvCount = baseUv.Length;
 		uvVector2 = new Vector2[uvCount];

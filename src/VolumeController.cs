@@ -25,8 +25,8 @@ public class VolumeController : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		itsTransform = ((Component)this).transform;
-		itsLoopAudio = ((Component)this).GetComponent<LoopAudio>();
+		itsTransform = transform;
+		itsLoopAudio = GetComponent<LoopAudio>();
 		itsAudioVolumeInt = PlayerPrefs.GetInt("UserPrefs_AudioVolume", 50);
 		// Stored as percent 0 to 100; default is 50.
 		itsAudioVolume = itsAudioVolumeInt * 0.01f;
@@ -71,7 +71,7 @@ public class VolumeController : MonoBehaviour
 				}
 			}
 			// Held value is rounded each step so the label and saved level stay consistent.
-			itsAudioVolumeInt = (int) Mathf.RoundToInt(itsAudioVolume * 100);
+			itsAudioVolumeInt = Mathf.RoundToInt(itsAudioVolume * 100);
 			SetAudioVolume();
 			float angle = 150 - itsAudioVolume * 300;
 			Quaternion rotation = itsTransform.rotation;
@@ -101,7 +101,7 @@ public class VolumeController : MonoBehaviour
 		if (Time.time < itsDispTime)
 		{
 			GUI.matrix = itsGuiMatrix;
-			GUI.Label(new Rect((float)30, (float)732, (float)40, (float)40), itsAudioVolumeInt.ToString(), itsVolumeStyle);
+			GUI.Label(new Rect(30, 732, 40, 40), itsAudioVolumeInt.ToString(), itsVolumeStyle);
 		}
 	}
 	

@@ -25,11 +25,11 @@ public class VolumeKnobAction : MonoBehaviour
 		if (isUpButton)
 		{
 			// Up and down guides sit side by side in design pixels.
-			itsGuiRect = new Rect((float)50, (float)700, (float)50, (float)100);
+			itsGuiRect = new Rect(50, 700, 50, 100);
 		}
 		else
 		{
-			itsGuiRect = new Rect((float)0, (float)700, (float)50, (float)100);
+			itsGuiRect = new Rect(0, 700, 50, 100);
 		}
 	}
 	
@@ -63,7 +63,7 @@ public class VolumeKnobAction : MonoBehaviour
 		if (!(Time.time >= itsGuideTime))
 		{
 			// GUI.matrix is set before this so the rect scales with the screen.
-			GUI.DrawTexture(itsGuiRect, (Texture) itsGuidePicture);
+			GUI.DrawTexture(itsGuiRect, itsGuidePicture);
 		}
 	}
 	
