@@ -184,9 +184,7 @@ public class BingoNumberAction : MonoBehaviour
 
     public virtual bool ReenterField()
     {
-        var flag = false;
-
-        flag = false;
+        var isReentered = false;
 
         // Only a parked ball can re-enter; the result tells the caller whether it did.
         if (4 == itsPhase)
@@ -197,10 +195,10 @@ public class BingoNumberAction : MonoBehaviour
             itsRigidbody.isKinematic = false;
             itsRigidbody.useGravity = true;
 
-            flag = true;
+            isReentered = true;
         }
 
-        return flag;
+        return isReentered;
     }
 
     public virtual void GoHome()
@@ -258,7 +256,6 @@ public class BingoNumberAction : MonoBehaviour
         var theLastPosition = default(Vector3);
         var theNextPosition = default(Vector3);
         Collider[] theColliders = null;
-        Collider theCollider = null;
         Rigidbody theRigidbody = null;
         var theTestFlag = default(bool);
 
@@ -277,9 +274,8 @@ public class BingoNumberAction : MonoBehaviour
                 && (itsPhase == 1 || itsPhase == 2))
             {
                 theColliders = Physics.OverlapSphere(theNextPosition, 0.05f);
-                foreach (Collider theColliderTmp in theColliders)
+                foreach (Collider theCollider in theColliders)
                 {
-                    theCollider = (Collider)theColliderTmp;
                     theTestFlag = false;
                     theRigidbody = theCollider.GetComponent<Rigidbody>();
 

@@ -349,9 +349,7 @@ public class DrumMotor : MonoBehaviour
     /// </summary>
     public virtual bool IsOperationAvail()
     {
-        var theStatusFlag = false;
-
-        theStatusFlag = (2 == itsPhase);
+        var theStatusFlag = (2 == itsPhase);
         if (theStatusFlag)
         {
             theStatusFlag = (0 == itsCapPhase);

@@ -29,9 +29,7 @@ public class LoopAudio : MonoBehaviour
 	{
 		// From phase 0 a new fade coroutine starts; from phase 3 the running coroutine is reused
 		// and simply reversed. Phases 1 and 2 ignore the call.
-		int phase = itsPhase;
-
-		if (phase == 0)
+		if (itsPhase == 0)
 		{
 			if (0 >= theDelay)
 			{
@@ -48,7 +46,7 @@ public class LoopAudio : MonoBehaviour
 			itsAudioSource.volume = itsBaseVolume * itsVolumeRate;
 			StartCoroutine(PlaySequence());
 		}
-		else if (phase == 3)
+		else if (itsPhase == 3)
 		{
 			if (0 >= theDelay)
 			{
@@ -66,8 +64,7 @@ public class LoopAudio : MonoBehaviour
 	
 	public virtual void StopAudio (float theDelay)
 	{
-		int phase = itsPhase;
-		if (phase == 2 || phase == 1)
+		if (itsPhase == 2 || itsPhase == 1)
 		{
 			itsPhase = 3;
 			// A zero delay drops the rate to 0, so the loop stops at the next frame.
@@ -89,8 +86,7 @@ public class LoopAudio : MonoBehaviour
 		// fade-out keeps the same loop alive.
 		while (isActive)
 		{
-			int phase = itsPhase;
-			if (phase == 1)
+			if (itsPhase == 1)
 			{
 				itsVolumeRate += itsVolumeSpeed * Time.deltaTime;
 				if (1 < itsVolumeRate)
@@ -100,7 +96,7 @@ public class LoopAudio : MonoBehaviour
 				}
 				itsAudioSource.volume = itsBaseVolume * itsVolumeRate;
 			}
-			else if (phase == 3)
+			else if (itsPhase == 3)
 			{
 				itsVolumeRate -= itsVolumeSpeed * Time.deltaTime;
 				if (itsVolumeRate < 0)

@@ -124,8 +124,7 @@ public class VolumeController : MonoBehaviour
 	
 	public virtual bool ButtonOver(bool isUpButton)
 	{
-		bool result = default(bool);
-		result = false;
+		bool result;
 		// Hovering shows the level label for one second.
 		itsDispTime = Time.time + 1;
 		if (isUpButton)
