@@ -16,8 +16,6 @@ public class LoopAudio : MonoBehaviour
 	private int itsPhase;
 	private bool isActive;
 	
-	public LoopAudio () {}
-	
 	public virtual void  Start ()
 	{
 		itsAudioSource = GetComponent<AudioSource>();
@@ -113,9 +111,5 @@ public class LoopAudio : MonoBehaviour
 		}
 		itsAudioSource.Stop();
 		itsPhase = 0;
-	}
-	
-	public virtual void Main ()
-	{
 	}
 }

@@ -16,8 +16,6 @@ public class ScreenCapture : MonoBehaviour
 	[NonSerialized]
 	private static string itsCapturePath = string.Empty;
 	
-	public ScreenCapture () {}
-	
 	public virtual void Awake ()
 	{
 		if (itsCapturePath == string.Empty)
@@ -49,9 +47,5 @@ public class ScreenCapture : MonoBehaviour
 	{
 		// Requests do not add up; the larger pending count wins.
 		itsCaptureCount = Mathf.Max(theFrames, itsCaptureCount);
-	}
-	
-	public virtual void Main ()
-	{
 	}
 }

@@ -31,10 +31,6 @@ public class ScreenManager : MonoBehaviour
     private float itsCurrentAspect;
     private float itsStandardAspect;
 
-    public ScreenManager()
-	{
-    }
-    
 	public virtual void Awake()
 	{
         itsCamera = GetComponent<Camera>();
@@ -145,8 +141,4 @@ public class ScreenManager : MonoBehaviour
         }
         return Matrix4x4.TRS(position, rotation, scale);
     }
-	
-	public virtual void Main()
-	{
-	}
 }

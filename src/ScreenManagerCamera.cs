@@ -12,10 +12,6 @@ public class ScreenManagerCamera : MonoBehaviour
     private Rect itsBaseRect;
     private float itsAspectScale;
 
-    public ScreenManagerCamera()
-	{
-    }
-	
 	public virtual void Awake()
 	{
         itsCamera = GetComponent<Camera>();
@@ -72,8 +68,4 @@ public class ScreenManagerCamera : MonoBehaviour
         }
         itsCamera.rect = itsCameraRect;
     }
-
-	public virtual void Main()
-	{
-	}
 }

@@ -7,16 +7,8 @@ using System;
 [Serializable]
 public class ScreenManagerGui : MonoBehaviour
 {
-    public ScreenManagerGui()
-	{
-    }
-	
 	public virtual void ChangeMatrix(Matrix4x4 theGuiMatrix)
 	{
         SendMessage("ChangeGuiMatrix", theGuiMatrix, SendMessageOptions.DontRequireReceiver);
     }
-
-	public virtual void Main()
-	{
-	}
 }

@@ -7,10 +7,6 @@ using System;
 [Serializable]
 public class UvShifter : MonoBehaviour
 {
-	public UvShifter()
-	{
-	}
-
 	public virtual void ShiftUv(float theOffsetX, float theOffsetY)
 	{
 		Mesh mesh = null;
@@ -31,9 +27,5 @@ public class UvShifter : MonoBehaviour
 			index++;
 		}
 		mesh.uv = uvVector2;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

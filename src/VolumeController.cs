@@ -19,10 +19,6 @@ public class VolumeController : MonoBehaviour
 	private bool isActive;
 	private Matrix4x4 itsGuiMatrix;
 	
-	public VolumeController()
-	{
-	}
-	
 	public virtual void Awake()
 	{
 		itsTransform = transform;
@@ -156,9 +152,5 @@ public class VolumeController : MonoBehaviour
 	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix)
 	{
 		itsGuiMatrix = theGuiMatrix;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -15,10 +15,6 @@ public class VolumeKnobAction : MonoBehaviour
 	private Rect itsGuiRect;
 	private Matrix4x4 itsGuiMatrix;
 	
-	public VolumeKnobAction()
-	{
-	}
-	
 	public virtual void Awake()
 	{
 		itsGuideTime = 0;
@@ -70,9 +66,5 @@ public class VolumeKnobAction : MonoBehaviour
 	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix)
 	{
 		itsGuiMatrix = theGuiMatrix;
-	}
-
-	public virtual void Main()
-	{
 	}
 }
