@@ -10,7 +10,7 @@ public class LightingManager : MonoBehaviour
 {
     private Light itsLight;
 
-    private float itsBaseInt;
+    private float itsBaseIntensity;
     private float itsIntensity;
 
     private int itsPhase;
@@ -20,8 +20,8 @@ public class LightingManager : MonoBehaviour
         itsLight = GetComponent<Light>();
 
         // The editor intensity is the level to restore to.
-        itsBaseInt = GetComponent<Light>().intensity;
-        itsIntensity = itsBaseInt;
+        itsBaseIntensity = GetComponent<Light>().intensity;
+        itsIntensity = itsBaseIntensity;
 
         itsPhase = 0;
     }
@@ -43,9 +43,9 @@ public class LightingManager : MonoBehaviour
                 break;
             case 3:
                 itsIntensity += 2 * Time.deltaTime;
-                if (!(itsBaseInt > itsIntensity))
+                if (!(itsBaseIntensity > itsIntensity))
                 {
-                    itsIntensity = itsBaseInt;
+                    itsIntensity = itsBaseIntensity;
                     itsPhase = 0;
                 }
 

@@ -11,21 +11,21 @@ public class UvShifter : MonoBehaviour
 	{
 		Mesh mesh = null;
 		Vector2[] baseUv = null;
-		Vector2[] uvVector2 = null;
+		Vector2[] shiftedUv = null;
 		int uvCount = default(int);
 		int index = default(int);
 		// Accessing mesh makes a per-object copy, so shared meshes elsewhere are unchanged.
 		mesh = GetComponent<MeshFilter>().mesh;
 		baseUv = mesh.uv;
 		uvCount = baseUv.Length;
-		uvVector2 = new Vector2[uvCount];
+		shiftedUv = new Vector2[uvCount];
 		index = 0;
 		while (index < uvCount)
 		{
 			// Offsets add on the current UVs, so repeated calls accumulate.
-			uvVector2[index] = (baseUv[index] + new Vector2(theOffsetX, theOffsetY));
+			shiftedUv[index] = (baseUv[index] + new Vector2(theOffsetX, theOffsetY));
 			index++;
 		}
-		mesh.uv = uvVector2;
+		mesh.uv = shiftedUv;
 	}
 }
