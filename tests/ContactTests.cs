@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 and 13: ball contacts and the block adjuster; then the rules they rest on.
+/// Ball contacts and the block adjuster; then the rules they rest on.
 /// </summary>
 public class ContactTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 to 4: draw a number, the cabinet buttons, re-shuffle; then the rules they rest on.
+/// Draw a number, the cabinet buttons, re-shuffle; then the rules they rest on.
 /// </summary>
 public class DrawTests
 {

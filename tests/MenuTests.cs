@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 5 to 8: the menu, menu reset, quit and help; then the rules they rest on.
+/// The menu, menu reset, quit and help; then the rules they rest on.
 /// </summary>
 public class MenuTests
 {

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public static class Play
 {
-	/// A fresh scene, filled and waiting (job 1).
+	/// A fresh scene, filled and waiting.
 	public static void Start()
 	{
 		Scene.Build();

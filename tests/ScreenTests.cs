@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10 and 11: the letterbox and screenshots; then the rules they rest on.
+/// The letterbox and screenshots; then the rules they rest on.
 /// </summary>
 public class ScreenTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 9: the volume knob; then the rules of its level and of the feedback loop.
+/// The volume knob; then the rules of its level and of the feedback loop.
 /// </summary>
 public class VolumeTests
 {
