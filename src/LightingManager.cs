@@ -20,7 +20,7 @@ public class LightingManager : MonoBehaviour
         itsLight = GetComponent<Light>();
 
         // The editor intensity is the level to restore to.
-        itsBaseIntensity = GetComponent<Light>().intensity;
+        itsBaseIntensity = itsLight.intensity;
         itsIntensity = itsBaseIntensity;
 
         itsPhase = 0;
